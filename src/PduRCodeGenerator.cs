@@ -10,7 +10,6 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator
     using torneTec.Veos.Common.Libraries.CodeGenerationBase.MetaData;
     using torneTec.Veos.Common.Libraries.CodeGenerationBase.VariableDescription;
     using torneTec.Veos.Common.Libraries.VeosTypes;
-    using Definition = torneTec.Veos.Common.Plugins.PduRCodeGenerator.Definition;
     using System;
     using Internal.ModuleView;
     using Internal.CompileUnits;

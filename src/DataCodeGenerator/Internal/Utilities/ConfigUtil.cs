@@ -24,7 +24,7 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Internal.Utilities
 							var multiRoutingTable = new CCodeExpressionCollection();
 							var multiRoutingTabeEntries = new CCodeExpressionCollection();
 
-							foreach (var path in configuration.RoutingTable.Where(path => path.Direction == EnumPduRDirectionType.Tx && path.Source.Layer == layer))
+							foreach (var path in configuration.RoutingTable.Where(path => path.Direction == PduRPath.DirectionType.Send && path.Source.Layer == layer))
 							{
 								foreach (var pdu in path.Destinations)
 								{

@@ -45,11 +45,11 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Internal.ModuleView {
 		}
 
 		public bool MulticastToIf {
-			get { return pduR.PduRGeneral.PduRMulticastFromIfSupport; }
+			get { return pduR.PduRGeneral.PduRMulticastToIfSupport; }
 		}
 
 		public bool MulticastToTp {
-			get { return pduR.PduRGeneral.PduRMulticastFromTpSupport; }
+			get { return pduR.PduRGeneral.PduRMulticastToTpSupport; }
 		}
 
 		public EnumPduRSingleIf? SingleIf {
