@@ -118,21 +118,21 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Tests
 
             Assert.Contains("#define PDUR_CFG_H\n\n#include \"PduR.h\"\n", header);
             Assert.Contains("#define PDUR_ZERO_COST_OPERATION STD_ON\n", header);
-            Assert.Contains("#define pdur_CanIfTxConfirmation Com_TxConfirmation\n#define Com_Transmit CanIf_Transmit\n", header);
-            Assert.Contains("#define Com_RxIndication PduR_CanIfRxIndication\n", header);
+            Assert.Contains("#define PduR_CanIfTxConfirmation Com_TxConfirmation\n#define Com_Transmit CanIf_Transmit\n", header);
+            Assert.Contains("#define PduR_CanIfRxIndication Com_RxIndication\n", header);
             Assert.DoesNotContain("INIT_STRUCTURE", header);
             Assert.DoesNotContain("pdur_", source);
         }
 
         [Theory]
-        [InlineData("no general container", 1)]
-        [InlineData("path without destination", 6)]
-        [InlineData("zero cost without single interface", 8)]
-        [InlineData("layer not supported", 3)]
-        [InlineData("handle ids not successive", 2)]
-        [InlineData("source without name", 5)]
-        [InlineData("destination without name", 4)]
-        public void InvalidConfigurationFailsValidationWithItsMessage(string fault, int messageCode)
+        [InlineData("no general container", 1, "")]
+        [InlineData("path without destination", 6, "Speed")]
+        [InlineData("zero cost without single interface", 8, "")]
+        [InlineData("layer not supported", 3, "Speed, LINIF")]
+        [InlineData("handle ids not successive", 2, "PduR_Speed")]
+        [InlineData("source without name", 5, "0")]
+        [InlineData("destination without name", 4, "Speed")]
+        public void InvalidConfigurationFailsValidationWithItsMessage(string fault, int messageCode, string parameters)
         {
             var general = fault == "no general container" ? null
                 : fault == "zero cost without single interface" ? AllLayers + "<PduRZeroCostOperation>true</PduRZeroCostOperation>"
@@ -149,6 +149,7 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Tests
             var message = Assert.Single(RawBuilderMessage.Submitted);
             Assert.Equal(Severity.Error, message.Severity);
             Assert.Equal(messageCode, message.MessageCode);
+            Assert.Equal(parameters, string.Join(", ", message.Parameters));
         }
 
         [Fact]

@@ -125,7 +125,7 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Internal.Utilities
 				var interfaceMacroBaseName = CultureInfo.CurrentCulture.TextInfo.ToTitleCase(configuration.SingleIf.Value.ToString().ToLower());
 				var indicationMacroName = string.Format(TargetCodeIdentifier.Function_PduRConfirmation, interfaceMacroBaseName.Replace("_", string.Empty));
 
-				var confirmationMacro = new CCodeDefineStatement(TargetCodeIdentifier.Function_ComRxIndicaton, new CCodePrimitiveExpression(indicationMacroName));
+				var confirmationMacro = new CCodeDefineStatement(indicationMacroName, new CCodePrimitiveExpression(TargetCodeIdentifier.Function_ComRxIndicaton));
 
 				codeModule.HeaderFile.Defines.Add(confirmationMacro);
 			}
@@ -173,7 +173,7 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Internal.Utilities
 			if (configuration.ZeroCostOperation && configuration.SingleIf != null)
 			{
 				var interfaceMacroBaseName = CultureInfo.CurrentCulture.TextInfo.ToTitleCase(configuration.SingleIf.Value.ToString().ToLower());
-				var confirmationMacroName = string.Format("pdur_{0}TxConfirmation", interfaceMacroBaseName.Replace("_", string.Empty));
+				var confirmationMacroName = string.Format("PduR_{0}TxConfirmation", interfaceMacroBaseName.Replace("_", string.Empty));
 				var transmitMacroName = string.Format("{0}_Transmit", interfaceMacroBaseName.Replace("_", string.Empty));
 
 				var confirmationMacro = new CCodeMultiDefineStatement(

@@ -162,18 +162,18 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Internal.ModuleView {
 				if (!SupportedLayers.Contains(path.Source.Layer)
 						|| path.Destinations.Any(destPdu => !SupportedLayers.Contains(destPdu.Layer))) {
 					throw new ValidationException(
-						new InvalidLayerDefinition(Identifier, path.Source.Layer.ToString()));
+						new InvalidLayerDefinition(path.Name, (SupportedLayers.Contains(path.Source.Layer) ? path.Destinations.First(destPdu => !SupportedLayers.Contains(destPdu.Layer)) : path.Source).Layer.ToString()));
 				}
 				// Check if transmit handle ids are successively.
 				if (path.Direction == PduRPath.DirectionType.Send) {
 					if (path.Source.HandleId != countTx++) {
-						throw new ValidationException(new InvalidHandleId(Identifier));
+						throw new ValidationException(new InvalidHandleId(path.Source.Identifier));
 					}
 				}
 				// Check if receive handle ids are successively.
 				if (path.Direction == PduRPath.DirectionType.Receive) {
 					if (path.Source.HandleId != countRx++) {
-						throw new ValidationException(new InvalidHandleId(Identifier));
+						throw new ValidationException(new InvalidHandleId(path.Source.Identifier));
 					}
 				}
 			}

@@ -44,6 +44,13 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Internal.ModuleView {
 		private readonly IPduRRoutingPath path;
 
 		/// <summary>
+		/// Gets the name of the routing path.
+		/// </summary>
+		public string Name {
+			get { return path.GetName(); }
+		}
+
+		/// <summary>
 		/// Gets the routing direction of the current path.
 		/// </summary>
 		public DirectionType Direction {
