@@ -71,9 +71,9 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Messages {
         /// <summary>
         ///   Sucht eine lokalisierte Zeichenfolge, die Com_RxIndication ähnelt.
         /// </summary>
-        internal static string Function_ComRxIndicaton {
+        internal static string Function_ComRxIndication {
             get {
-                return ResourceManager.GetString("Function_ComRxIndicaton", resourceCulture);
+                return ResourceManager.GetString("Function_ComRxIndication", resourceCulture);
             }
         }
         

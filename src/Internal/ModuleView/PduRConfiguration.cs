@@ -124,7 +124,7 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Internal.ModuleView {
 			if (pduR.PduRGeneral.PduRComSupport)
 			{
 				SupportedLayers.Add(EnumPduRLayerType.COM);
-				SupportedFunctions.Add(TargetCodeIdentifier.Function_ComRxIndicaton);
+				SupportedFunctions.Add(TargetCodeIdentifier.Function_ComRxIndication);
 				SupportedFunctions.Add(TargetCodeIdentifier.Function_ComConfirmation);
 			}
 			if (pduR.PduRGeneral.PduRCanIfSupport)

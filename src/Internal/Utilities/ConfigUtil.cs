@@ -22,7 +22,7 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Internal.Utilities
 						{
 							var routingTable = new CCodeExpressionCollection();
 							var multiRoutingTable = new CCodeExpressionCollection();
-							var multiRoutingTabeEntries = new CCodeExpressionCollection();
+							var multiRoutingTableEntries = new CCodeExpressionCollection();
 
 							foreach (var path in configuration.RoutingTable.Where(path => path.Direction == PduRPath.DirectionType.Send && path.Source.Layer == layer))
 							{
@@ -59,7 +59,7 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Internal.Utilities
 										Comment = TargetCodeIdentifier.Function_MultiIfTransmit
 									};
 
-									multiRouteEntry.Add(multiRoutingTabeEntries.Count);
+									multiRouteEntry.Add(multiRoutingTableEntries.Count);
 									multiRouteEntry.Add(0);
 
 									routingTable.Add(multiRouteEntry);
@@ -68,7 +68,7 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Internal.Utilities
 									multiRoutingTableEntry.Add(new CCodeUnaryOperatorExpression(CCodeUnaryOperatorType.AddressOf, new CCodeArrayIndexerExpression(new CCodeVariableReferenceExpression(string.Format("pdur_{0}MultiTxRouting", layer.ToString().ToLower())), multiRoutingTable.Count - path.Destinations.Count)));
 									multiRoutingTableEntry.Add(path.Destinations.Count);
 
-									multiRoutingTabeEntries.Add(multiRoutingTableEntry);
+									multiRoutingTableEntries.Add(multiRoutingTableEntry);
 								}
 							}
 
@@ -98,9 +98,9 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Internal.Utilities
 
 								var tableStructureMacroName = string.Format("{0}_MULTI_TX_INIT_STRUCTURE", layer);
 								multiRoutingTableIdentifier = string.Format("pdur_{0}MultiTx", layer.ToString().ToLower());
-								codeModule.HeaderFile.Defines.Add(new CCodeDefineStatement(tableStructureMacroName, multiRoutingTabeEntries));
+								codeModule.HeaderFile.Defines.Add(new CCodeDefineStatement(tableStructureMacroName, multiRoutingTableEntries));
 								DeclarationHelper.AddVariableArray(codeModule, new CCodeTypeReference(TargetCodeIdentifier.Type_MultiCastRouting),
-									multiRoutingTableIdentifier, multiRoutingTabeEntries.Count,
+									multiRoutingTableIdentifier, multiRoutingTableEntries.Count,
 									new CCodePrimitiveExpression(tableStructureMacroName), null);
 							}
 
@@ -125,7 +125,7 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Internal.Utilities
 				var interfaceMacroBaseName = CultureInfo.CurrentCulture.TextInfo.ToTitleCase(configuration.SingleIf.Value.ToString().ToLower());
 				var indicationMacroName = string.Format(TargetCodeIdentifier.Function_PduRConfirmation, interfaceMacroBaseName.Replace("_", string.Empty));
 
-				var confirmationMacro = new CCodeDefineStatement(indicationMacroName, new CCodePrimitiveExpression(TargetCodeIdentifier.Function_ComRxIndicaton));
+				var confirmationMacro = new CCodeDefineStatement(indicationMacroName, new CCodePrimitiveExpression(TargetCodeIdentifier.Function_ComRxIndication));
 
 				codeModule.HeaderFile.Defines.Add(confirmationMacro);
 			}
@@ -143,7 +143,7 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Internal.Utilities
 						switch (pdu.Layer)
 						{
 							case EnumPduRLayerType.COM:
-								indication = TargetCodeIdentifier.Function_ComRxIndicaton;
+								indication = TargetCodeIdentifier.Function_ComRxIndication;
 								break;
 						}
 
@@ -247,33 +247,33 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Internal.Utilities
 
 		public static void CreateOperationDefinition(CCodeModule codeModule, IPduRConfiguration configuration)
 		{
-			var operationDefintions = new CCodeMultiDefineStatement {
+			var operationDefinitions = new CCodeMultiDefineStatement {
 				Comment = CodeComments.OperationModes
 			};
 
-			codeModule.HeaderFile.Defines.Add(operationDefintions);
+			codeModule.HeaderFile.Defines.Add(operationDefinitions);
 
-			operationDefintions.Defines.Add(new CCodeDefineStatement(TargetCodeIdentifier.Identifier_GatewayOperation,
+			operationDefinitions.Defines.Add(new CCodeDefineStatement(TargetCodeIdentifier.Identifier_GatewayOperation,
 				new CCodePrimitiveExpression(configuration.GatewayOperation ? TargetCodeIdentifier.Result_StdOn : TargetCodeIdentifier.Result_StdOff)));
-			operationDefintions.Defines.Add(new CCodeDefineStatement(TargetCodeIdentifier.Identifier_IpduMSupport,
+			operationDefinitions.Defines.Add(new CCodeDefineStatement(TargetCodeIdentifier.Identifier_IpduMSupport,
 				new CCodePrimitiveExpression(configuration.IPduMSupport ? TargetCodeIdentifier.Result_StdOn : TargetCodeIdentifier.Result_StdOff)));
-			operationDefintions.Defines.Add(new CCodeDefineStatement(TargetCodeIdentifier.Identifier_ErrorDetection,
+			operationDefinitions.Defines.Add(new CCodeDefineStatement(TargetCodeIdentifier.Identifier_ErrorDetection,
 				new CCodePrimitiveExpression(configuration.DevErrorDetection ? TargetCodeIdentifier.Result_StdOn : TargetCodeIdentifier.Result_StdOff)));
-			operationDefintions.Defines.Add(new CCodeDefineStatement(TargetCodeIdentifier.Identifier_ZeroCostOperation,
+			operationDefinitions.Defines.Add(new CCodeDefineStatement(TargetCodeIdentifier.Identifier_ZeroCostOperation,
 				new CCodePrimitiveExpression(configuration.ZeroCostOperation ? TargetCodeIdentifier.Result_StdOn : TargetCodeIdentifier.Result_StdOff)));
-			operationDefintions.Defines.Add(new CCodeDefineStatement(TargetCodeIdentifier.Identifier_MultiToIfSupport,
+			operationDefinitions.Defines.Add(new CCodeDefineStatement(TargetCodeIdentifier.Identifier_MultiToIfSupport,
 				new CCodePrimitiveExpression(configuration.MulticastToIf ? TargetCodeIdentifier.Result_StdOn : TargetCodeIdentifier.Result_StdOff)));
-			operationDefintions.Defines.Add(new CCodeDefineStatement(TargetCodeIdentifier.Identifier_MultiToTpSupport,
+			operationDefinitions.Defines.Add(new CCodeDefineStatement(TargetCodeIdentifier.Identifier_MultiToTpSupport,
 				new CCodePrimitiveExpression(configuration.MulticastToTp ? TargetCodeIdentifier.Result_StdOn : TargetCodeIdentifier.Result_StdOff)));
-			operationDefintions.Defines.Add(new CCodeDefineStatement(TargetCodeIdentifier.Identifier_CanNmSupport,
+			operationDefinitions.Defines.Add(new CCodeDefineStatement(TargetCodeIdentifier.Identifier_CanNmSupport,
 				new CCodePrimitiveExpression(TargetCodeIdentifier.Result_StdOff)));
-			operationDefintions.Defines.Add(new CCodeDefineStatement(TargetCodeIdentifier.Identifier_FrNmSupport,
+			operationDefinitions.Defines.Add(new CCodeDefineStatement(TargetCodeIdentifier.Identifier_FrNmSupport,
 				new CCodePrimitiveExpression(TargetCodeIdentifier.Result_StdOff)));
 
 			foreach (EnumPduRLayerType layer in Enum.GetValues(typeof(EnumPduRLayerType)))
 			{
 				var usageState = configuration.SupportedLayers.Contains(layer) ? TargetCodeIdentifier.Result_StdOn : TargetCodeIdentifier.Result_StdOff;
-				operationDefintions.Defines.Add(new CCodeDefineStatement(string.Format(TargetCodeIdentifier.Identifier_InterfaceSupport, layer),
+				operationDefinitions.Defines.Add(new CCodeDefineStatement(string.Format(TargetCodeIdentifier.Identifier_InterfaceSupport, layer),
 					new CCodePrimitiveExpression(usageState)));
 			}
 		}
