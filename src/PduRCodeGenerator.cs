@@ -26,8 +26,8 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator
         {
             try
             {
-                Definition.IPduR ib_pdurconfig = this.Configuration.GetModuleConfigurationByDefinitionReference<Definition.IPduR>("/torneTec_Sim/PduR", true);
-                moduleView = new PduRConfiguration(ib_pdurconfig);
+                Definition.IPduR pduRConfig = this.Configuration.GetModuleConfigurationByDefinitionReference<Definition.IPduR>("/torneTec_Sim/PduR", true);
+                moduleView = new PduRConfiguration(pduRConfig);
                 moduleView.Generate();
             }
             catch (Exception)

@@ -117,9 +117,9 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Messages {
         ///   Sucht eine lokalisierte Zeichenfolge, die PduR_&lt;LoTpModule&gt;RxIndication ähnelt.
         ///Die &lt;LoTpModule&gt; beim generischen Modul durch das Low-Level-Modul, das dieser Confirmation-Funktion zugeordnet ist, ersetzenÄhnliche Funktionen: PduR_&lt;LoTpModule&gt;CopyRxData, PduR_&lt;LoTpModule&gt;StartOfReception, PduR_&lt;LoTpModule&gt;TpRxIndication. .
         /// </summary>
-        internal static string Function_PduRConfirmation {
+        internal static string Function_PduRRxIndication {
             get {
-                return ResourceManager.GetString("Function_PduRConfirmation", resourceCulture);
+                return ResourceManager.GetString("Function_PduRRxIndication", resourceCulture);
             }
         }
         

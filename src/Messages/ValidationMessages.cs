@@ -91,15 +91,15 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Messages {
 		/// <summary>
 		/// Initializes a new instance of the <see cref="InvalidPduName" /> class.
 		/// </summary>
-		/// <param name="pduName">the Pdu name</param>
-		public InvalidPduName(int pduName)
+		/// <param name="handleId">the Pdu handle id</param>
+		public InvalidPduName(int handleId)
 			: base(Severity.Error) {
 			ModuleName = "PduRCodeGenerator";
 			MainModuleNumber = 99;
 			SubModuleNumber = 1430;
 			MessageCode = 5;
 			DialogFormat = DialogFormat.Full;
-			AddParameter(pduName);
+			AddParameter(handleId);
 		}
 	}
 

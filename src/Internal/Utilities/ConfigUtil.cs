@@ -123,11 +123,11 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Internal.Utilities
 			if (configuration.ZeroCostOperation && configuration.SingleIf != null)
 			{
 				var interfaceMacroBaseName = CultureInfo.CurrentCulture.TextInfo.ToTitleCase(configuration.SingleIf.Value.ToString().ToLower());
-				var indicationMacroName = string.Format(TargetCodeIdentifier.Function_PduRConfirmation, interfaceMacroBaseName.Replace("_", string.Empty));
+				var indicationMacroName = string.Format(TargetCodeIdentifier.Function_PduRRxIndication, interfaceMacroBaseName.Replace("_", string.Empty));
 
-				var confirmationMacro = new CCodeDefineStatement(indicationMacroName, new CCodePrimitiveExpression(TargetCodeIdentifier.Function_ComRxIndication));
+				var indicationMacro = new CCodeDefineStatement(indicationMacroName, new CCodePrimitiveExpression(TargetCodeIdentifier.Function_ComRxIndication));
 
-				codeModule.HeaderFile.Defines.Add(confirmationMacro);
+				codeModule.HeaderFile.Defines.Add(indicationMacro);
 			}
 			else
 			{
