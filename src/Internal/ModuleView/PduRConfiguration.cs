@@ -74,11 +74,10 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Internal.ModuleView {
 		/// <param name="layer">the layer type</param>
 		/// <returns>the list of Pdus</returns>
 		public List<IPduRPdu> GetTxPdus(EnumPduRLayerType layer) {
-			var pdus = RoutingTable.Where(
+			return RoutingTable.Where(
 				path => path.Direction == PduRPath.DirectionType.Send 
 				     && path.Destinations.Any(dest => dest.Layer == layer))
 				.Select(path => path.Source).ToList();
-			return pdus;
 		}
 
 		/// <summary>
@@ -87,9 +86,8 @@ namespace torneTec.Veos.Common.Plugins.PduRCodeGenerator.Internal.ModuleView {
 		/// <param name="layer">the layer type</param>
 		/// <returns>the list of Pdus</returns>
 		public List<IPduRPdu> GetRxPdus(EnumPduRLayerType layer) {
-			var pdus = RoutingTable.Where(path => path.Direction == PduRPath.DirectionType.Receive
+			return RoutingTable.Where(path => path.Direction == PduRPath.DirectionType.Receive
 				&& path.Source.Layer == layer).SelectMany(path => path.Destinations).ToList();
-			return pdus;
 		}
 
 		#endregion
